@@ -1,6 +1,7 @@
 using EMR.Winform.Controls;
 using EMR.Winform.Theme;
 using EMR.Winform.Font;
+using EMR.DragDropLib;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

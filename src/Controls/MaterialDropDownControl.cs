@@ -9,7 +9,7 @@ namespace EMR.Winform.Controls
     /// Base for drop-down style controls. From left to right it lays out an optional icon, text, a
     /// drop-down arrow, and image buttons of ImageWidth each. PopupHandler owns the popup.
     /// </summary>
-    public abstract class MaterialDropDownControl : MaterialControl, IImageButtonControl
+    public abstract class MaterialDropDownControl : MaterialControl, IImageButtonControl, IPopupControlHost
     {
         protected abstract void OnButtonClicked();
 

@@ -7,6 +7,7 @@ using System.Drawing.Drawing2D;
 using System.Threading;
 using System.ComponentModel;
 using System.Collections;
+using EMR.DragDropLib;
 
 namespace EMR.Winform.Controls
 {

@@ -168,7 +168,7 @@ namespace EMR.Winform.Controls.DataGridView
             this.btnPre.FlatAppearance.BorderSize = 0;
             this.btnPre.FlatAppearance.MouseOverBackColor = Color.FromArgb(200, 200, 200);
             this.btnPre.FlatStyle = FlatStyle.Flat;
-            this.btnPre.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            this.btnPre.Font = new System.Drawing.Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
             this.btnPre.ForeColor = Color.FromArgb(102, 102, 102);
             this.btnPre.Location = new Point(201, 1);
             this.btnPre.Margin = new Padding(0);
@@ -183,7 +183,7 @@ namespace EMR.Winform.Controls.DataGridView
             // 
             this.lblIndex.Anchor = AnchorStyles.None;
             this.lblIndex.AutoSize = true;
-            this.lblIndex.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            this.lblIndex.Font = new System.Drawing.Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
             this.lblIndex.ForeColor = Color.FromArgb(102, 102, 102);
             this.lblIndex.Location = new Point(262, 5);
             this.lblIndex.Name = "lblIndex";
@@ -198,7 +198,7 @@ namespace EMR.Winform.Controls.DataGridView
             this.btnNext.FlatAppearance.BorderSize = 0;
             this.btnNext.FlatAppearance.MouseOverBackColor = Color.FromArgb(200, 200, 200);
             this.btnNext.FlatStyle = FlatStyle.Flat;
-            this.btnNext.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            this.btnNext.Font = new System.Drawing.Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
             this.btnNext.ForeColor = Color.FromArgb(102, 102, 102);
             this.btnNext.Location = new Point(311, 1);
             this.btnNext.Margin = new Padding(0);
@@ -216,7 +216,7 @@ namespace EMR.Winform.Controls.DataGridView
             this.btnLast.FlatAppearance.BorderSize = 0;
             this.btnLast.FlatAppearance.MouseOverBackColor = Color.FromArgb(200, 200, 200);
             this.btnLast.FlatStyle = FlatStyle.Flat;
-            this.btnLast.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            this.btnLast.Font = new System.Drawing.Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
             this.btnLast.ForeColor = Color.FromArgb(102, 102, 102);
             this.btnLast.Location = new Point(351, 1);
             this.btnLast.Margin = new Padding(0);
@@ -234,7 +234,7 @@ namespace EMR.Winform.Controls.DataGridView
             this.btnFirst.FlatAppearance.BorderSize = 0;
             this.btnFirst.FlatAppearance.MouseOverBackColor = Color.FromArgb(200, 200, 200);
             this.btnFirst.FlatStyle = FlatStyle.Flat;
-            this.btnFirst.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            this.btnFirst.Font = new System.Drawing.Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
             this.btnFirst.ForeColor = Color.FromArgb(102, 102, 102);
             this.btnFirst.Location = new Point(161, 1);
             this.btnFirst.Margin = new Padding(0);
