@@ -408,6 +408,28 @@ namespace EMR.Winform.Controls
             base.OnMouseDown(e);
         }
 
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            // A character typed over a selected time range starts a new item there, edited with
+            // that character; the next press hands it to NewScheduleItem, Escape drops it.
+            if (Selection == SelectionType.DateRange && !CurrentlyEditing && !char.IsControl(e.KeyChar))
+            {
+                SelectedScheduleItem = new ScheduleItem
+                {
+                    StartTime = SelectionStart,
+                    EndTime = SelectionEnd,
+                    Subject = e.KeyChar.ToString()
+                };
+                SelectedItemIsNew = true;
+                Selection = SelectionType.ScheduleItem;
+                // Painting puts the new item into ScheduleItemViews, where StartEditing finds it.
+                Refresh();
+                StartEditing();
+                e.Handled = true;
+            }
+            base.OnKeyPress(e);
+        }
+
         protected override void OnMouseMove(MouseEventArgs e)
         {
             _activeTool?.MouseMove(e);
@@ -933,6 +955,8 @@ namespace EMR.Winform.Controls
 
         private void EnterEditMode(object state)
         {
+            // Queued on the thread pool, so the edit box is opened on the UI thread.
+            this.InvokeOnUiThreadIfRequired(StartEditing);
         }
 
         private DateTime GetWeekFirstDayMon(DateTime datetime)
