@@ -125,6 +125,7 @@ namespace EMR.Winform.Example
                 new Patient { Name = "Liu Yang", Ward = "Neurology", Grade = ScheduleImportGrade.Normaly }
             };
             grid.Group(new DefaultGridGroup { Column = ward }, ward, ListSortDirection.Ascending);
+            grid.SelectColumnMode = SelectColumnMode.MultiSelect;
             return grid;
         }
     }

@@ -54,7 +54,7 @@ namespace EMR.Winform.Controls.DataGridView
         private IGridGroup _grouper;
         private GridRowComparer _groupComparer;
         private GridRowComparer _sortComparer;
-        private const string SelectColumnName = "Material_Selection_CheckBox_Column";
+        internal const string SelectColumnName = "Material_Selection_CheckBox_Column";
         #endregion
 
         public DataGridViewColumnCollection Columns => GridView.Columns;
