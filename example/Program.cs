@@ -29,8 +29,18 @@ namespace EMR.Winform.Example
             Application.EnableVisualStyles();
             var form = new Form { Text = "EMR.Winform example", ClientSize = new Size(1200, 760), BackColor = Color.White };
 
-            var button = new MaterialTextButton { Text = "Text button", Bounds = new Rectangle(10, 10, 120, 30) };
-            button.Click += (s, e) => Console.WriteLine("TextButton clicked");
+            var button = new MaterialTextButton { Text = "English", Bounds = new Rectangle(10, 10, 120, 30) };
+            button.Click += (s, e) =>
+            {
+                LocalizationManager.AddTranslationSource(new Dictionary<string, string>
+                {
+                    { "今天", "Today" }, { "最近7天", "Last 7 days" }, { "最近30天", "Last 30 days" }, { "本月", "This month" },
+                    { "上个月", "Last month" }, { "待完成", "To do" }, { "已完成", "Done" }, { "已逾期", "Overdue" },
+                    { "移动到这里", "Move here" }, { "在这里创建", "Create here" }, { "请选择", "Choose" },
+                    { "首页", "First" }, { "上页", "Previous" }, { "下页", "Next" }, { "尾页", "Last" }
+                });
+                Console.WriteLine("TextButton clicked: English translations loaded");
+            };
 
             var comboBox = new MaterialComboBox { Bounds = new Rectangle(10, 50, 200, 25) };
             foreach (var text in new[] { "Morning", "Afternoon", "Night" })

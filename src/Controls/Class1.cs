@@ -145,14 +145,14 @@ namespace EMR.Winform.Controls
       if (scheduleItem.ScheduleState == ScheduleState.None)
         return;
       // The default label covers Pending and any state not named in the switch.
-      string stateDescription = "待完成";
+      string stateDescription = LocalizationManager.GetText("待完成");
       switch (scheduleItem.ScheduleState)
       {
         case ScheduleState.Complete:
-          stateDescription = "已完成";
+          stateDescription = LocalizationManager.GetText("已完成");
           break;
         case ScheduleState.Overdue:
-          stateDescription = "已逾期";
+          stateDescription = LocalizationManager.GetText("已逾期");
           break;
       }
       using (SolidBrush brush5 = new SolidBrush(itemStyle.TextColorReverse))

@@ -431,7 +431,7 @@ namespace EMR.Winform.Controls
                 {
                     g.FillRectangle(backgroundBrush, rect);
                 }
-                g.DrawString("今天", FontProvider.MsYahei09, textBrush, textRect, sf);
+                g.DrawString(LocalizationManager.GetText("今天"), FontProvider.MsYahei09, textBrush, textRect, sf);
                 g.DrawLine(pen, 0, rect.Bottom, LeftPanelWidth, rect.Bottom);
 
                 rect.Y += _buttonHeight;
@@ -440,7 +440,7 @@ namespace EMR.Winform.Controls
                 {
                     g.FillRectangle(backgroundBrush, rect);
                 }
-                g.DrawString("最近7天", FontProvider.MsYahei09, textBrush, textRect, sf);
+                g.DrawString(LocalizationManager.GetText("最近7天"), FontProvider.MsYahei09, textBrush, textRect, sf);
                 g.DrawLine(pen, 0, rect.Bottom, LeftPanelWidth, rect.Bottom);
 
                 rect.Y += _buttonHeight;
@@ -449,7 +449,7 @@ namespace EMR.Winform.Controls
                 {
                     g.FillRectangle(backgroundBrush, rect);
                 }
-                g.DrawString("最近30天", FontProvider.MsYahei09, textBrush, textRect, sf);
+                g.DrawString(LocalizationManager.GetText("最近30天"), FontProvider.MsYahei09, textBrush, textRect, sf);
                 g.DrawLine(pen, 0, rect.Bottom, LeftPanelWidth, rect.Bottom);
 
                 rect.Y += _buttonHeight;
@@ -458,7 +458,7 @@ namespace EMR.Winform.Controls
                 {
                     g.FillRectangle(backgroundBrush, rect);
                 }
-                g.DrawString("本月", FontProvider.MsYahei09, textBrush, textRect, sf);
+                g.DrawString(LocalizationManager.GetText("本月"), FontProvider.MsYahei09, textBrush, textRect, sf);
                 g.DrawLine(pen, 0, rect.Bottom, LeftPanelWidth, rect.Bottom);
 
                 rect.Y += _buttonHeight;
@@ -467,7 +467,7 @@ namespace EMR.Winform.Controls
                 {
                     g.FillRectangle(backgroundBrush, rect);
                 }
-                g.DrawString("上个月", FontProvider.MsYahei09, textBrush, textRect, sf);
+                g.DrawString(LocalizationManager.GetText("上个月"), FontProvider.MsYahei09, textBrush, textRect, sf);
                 g.DrawLine(pen, 0, rect.Bottom, LeftPanelWidth, rect.Bottom);
             }
         }
@@ -570,7 +570,7 @@ namespace EMR.Winform.Controls
 
             using (var brush = new SolidBrush(Theme.TextColor.PrimaryText))
             {
-                g.DrawString("今天", FontProvider.MsYahei09, brush, _todayRectangle, _sf);
+                g.DrawString(LocalizationManager.GetText("今天"), FontProvider.MsYahei09, brush, _todayRectangle, _sf);
             }
 
             var todayColor = _todayRectangle.Contains(mousePos) ? Theme.ThemeColor.PrimaryLight : Theme.ThemeColor.Primary;

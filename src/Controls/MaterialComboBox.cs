@@ -110,7 +110,7 @@ namespace EMR.Winform.Controls
             if (SelectedItem == null && string.IsNullOrEmpty(Hint))
                 return;
 
-            var text = SelectedItem == null ? Hint : SelectedItem.Text;
+            var text = SelectedItem == null ? LocalizationManager.GetText(Hint) : SelectedItem.Text;
             var foreColor = SelectedItem == null ? Theme.TextColor.PromptText : ForeColor;
 
             var textSize = g.MeasureString(text, Font);

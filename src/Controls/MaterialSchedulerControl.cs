@@ -487,7 +487,7 @@ namespace EMR.Winform.Controls
                     // create.
                     var found = FindVisiableItemById(data.Id) != null;
                     e.Effect = found ? DragDropEffects.Move : DragDropEffects.Copy;
-                    var text = found ? "移动到这里" : "在这里创建";
+                    var text = LocalizationManager.GetText(found ? "移动到这里" : "在这里创建");
                     var type = found ? DropImageType.Move : DropImageType.Copy;
                     e.Data.SetDropDescription(type, text, "");
                     DropTargetHelper.DragOver(new Point(e.X, e.Y), e.Effect);

@@ -32,6 +32,11 @@ namespace EMR.Winform.Controls.DataGridView
             this.btnPre.FlatAppearance.MouseOverBackColor = Theme.BaseLine.Hover;
             this.btnNext.FlatAppearance.MouseOverBackColor = Theme.BaseLine.Hover;
             this.btnLast.FlatAppearance.MouseOverBackColor = Theme.BaseLine.Hover;
+            // Translations loaded since the buttons were made show after a theme refresh.
+            this.btnFirst.Text = LocalizationManager.GetText("首页");
+            this.btnPre.Text = LocalizationManager.GetText("上页");
+            this.btnNext.Text = LocalizationManager.GetText("下页");
+            this.btnLast.Text = LocalizationManager.GetText("尾页");
         }
 
         public Color BgColor 
@@ -175,7 +180,7 @@ namespace EMR.Winform.Controls.DataGridView
             this.btnPre.Name = "btnPre";
             this.btnPre.Size = new Size(40, 24);
             this.btnPre.TabIndex = 0;
-            this.btnPre.Text = "上页";
+            this.btnPre.Text = LocalizationManager.GetText("上页");
             this.btnPre.UseVisualStyleBackColor = true;
             this.btnPre.Click += new EventHandler(this.btnPre_Click);
             // 
@@ -205,7 +210,7 @@ namespace EMR.Winform.Controls.DataGridView
             this.btnNext.Name = "btnNext";
             this.btnNext.Size = new Size(40, 24);
             this.btnNext.TabIndex = 0;
-            this.btnNext.Text = "下页";
+            this.btnNext.Text = LocalizationManager.GetText("下页");
             this.btnNext.UseVisualStyleBackColor = true;
             this.btnNext.Click += new EventHandler(this.btnNext_Click);
             // 
@@ -223,7 +228,7 @@ namespace EMR.Winform.Controls.DataGridView
             this.btnLast.Name = "btnLast";
             this.btnLast.Size = new Size(40, 24);
             this.btnLast.TabIndex = 0;
-            this.btnLast.Text = "尾页";
+            this.btnLast.Text = LocalizationManager.GetText("尾页");
             this.btnLast.UseVisualStyleBackColor = true;
             this.btnLast.Click += new EventHandler(this.tbnLast_Click);
             // 
@@ -241,7 +246,7 @@ namespace EMR.Winform.Controls.DataGridView
             this.btnFirst.Name = "btnFirst";
             this.btnFirst.Size = new Size(40, 24);
             this.btnFirst.TabIndex = 0;
-            this.btnFirst.Text = "首页";
+            this.btnFirst.Text = LocalizationManager.GetText("首页");
             this.btnFirst.UseVisualStyleBackColor = true;
             this.btnFirst.Click += new EventHandler(this.btnFirst_Click);
             // 
