@@ -27,7 +27,7 @@ namespace EMR.Winform.Tests
                 Ui.Down(comboBox, 190, 10);
                 Assert.True(popup.DroppedDown);
                 var list = (MaterialDropDownList)popup.DropDownControl;
-                Assert.Equal(comboBox.Width, list.Width);
+                Assert.Equal(new Rectangle(0, 0, comboBox.Width, 75), list.Bounds);
 
                 Ui.Click(list, 10, 25 + 12);
                 Assert.Equal(1, comboBox.SelectedIndex);

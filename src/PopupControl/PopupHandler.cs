@@ -52,6 +52,8 @@ namespace EMR.Winform.PopupControl
             if (FixDropDownControlWidth) _host.Control.Width = _owner.Width;
             _host.Size = _host.Control.Size;
             _dropDown.Show(_owner, new Point(0, _owner.Height));
+            // A control that keeps its place by Anchor would drift when the popup is resized.
+            _host.Control.Location = Point.Empty;
             Popup?.Invoke(this, EventArgs.Empty);
         }
 
