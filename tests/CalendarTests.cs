@@ -115,6 +115,16 @@ namespace EMR.Winform.Tests
                 Ui.Click(calendar, 222, 17);
                 calendar.Refresh();
                 Assert.Equal(new DateTime(2021, 3, 29), calendar.GetDateAt(Cell(1, 0)));
+
+                // Other first days step back to the week holding the 1st, never forward.
+                calendar.FirstDayOfWeek = DayOfWeek.Wednesday;
+                calendar.Date = new DateTime(2026, 12, 13);
+                calendar.Refresh();
+                Assert.Equal(new DateTime(2026, 11, 25), calendar.GetDateAt(Cell(1, 0)));
+                calendar.FirstDayOfWeek = DayOfWeek.Sunday;
+                calendar.Date = new DateTime(2026, 2, 10);
+                calendar.Refresh();
+                Assert.Equal(new DateTime(2026, 2, 1), calendar.GetDateAt(Cell(1, 0)));
             }
         }
     }

@@ -1133,9 +1133,10 @@ namespace EMR.Winform.Controls
             //当天
             int dayNow = Convert.ToInt32(datetime.DayOfWeek);
 
-            // `DayOfWeek` numbers Sunday as 0. With Monday (1) as the first day, a Wednesday (3)
-            // steps back 2 days, and a Sunday (0) steps back 7-1 = 6 days to the previous Monday.
-            dayNow = dayNow == 0 ? 7 - weekNow : dayNow - weekNow;
+            // `DayOfWeek` numbers Sunday as 0. The count back is (dayNow - weekNow + 7) % 7, never
+            // negative: with Monday (1) as the first day, a Wednesday (3) steps back 2 days and a
+            // Sunday (0) 6 days; with Wednesday (3) first, a Tuesday (2) steps back 6 days.
+            dayNow = (dayNow - weekNow + 7) % 7;
 
             //本周第一天
             int weekday = -1 * dayNow;
