@@ -65,6 +65,15 @@ namespace EMR.Winform.Tests
                 Assert.Same(first, scheduler.GetScheduleItemAt(left.X, left.Y));
                 Assert.Same(second, scheduler.GetScheduleItemAt(right.X, right.Y));
                 Assert.Equal(scheduler.ScheduleItemViews[alone].Rectangle.Width / 2, scheduler.ScheduleItemViews[first].Rectangle.Width, 1);
+
+                // 21 items in one half hour paint the first twenty, and the days after them are
+                // still painted: a twenty-minute item inside one half hour is laid out.
+                var brief = Item("brief", 5, 9.1, 9.4);
+                _items.Add(brief);
+                _items.AddRange(Enumerable.Range(0, 21).Select(i => Item("crowd", 4, 9, 9.5)));
+                scheduler.Refresh();
+                Assert.Same(brief, scheduler.GetScheduleItemAt(At(scheduler, 5, 9.25).X, At(scheduler, 5, 9.25).Y));
+                Assert.Equal(20, scheduler.ScheduleItemViews.Keys.Count(i => i.Subject == "crowd"));
             }
         }
 
@@ -86,6 +95,17 @@ namespace EMR.Winform.Tests
                 Assert.Equal(Monday.AddDays(2).AddHours(9), scheduler.SelectionStart);
                 Assert.Equal(Monday.AddDays(2).AddHours(11), scheduler.SelectionEnd);
                 Assert.Equal(1, changes);
+
+                // Above the anchor both half hours, the pointer's and the anchor's, are taken; back
+                // below it, the start returns to the anchor.
+                var above = At(scheduler, 2, 8.1);
+                Ui.Down(scheduler, start.X, start.Y);
+                Ui.Move(scheduler, above.X, above.Y);
+                Assert.Equal(Monday.AddDays(2).AddHours(8), scheduler.SelectionStart);
+                Assert.Equal(Monday.AddDays(2).AddHours(9.5), scheduler.SelectionEnd);
+                Ui.Move(scheduler, end.X, end.Y);
+                Assert.Equal(Monday.AddDays(2).AddHours(9), scheduler.SelectionStart);
+                Assert.Equal(Monday.AddDays(2).AddHours(11), scheduler.SelectionEnd);
             }
         }
 
@@ -235,6 +255,7 @@ namespace EMR.Winform.Tests
                 Assert.False(scheduler.IsConflict(day.AddHours(8), day.AddHours(9), "x"));
                 Assert.True(scheduler.IsConflict(day.AddHours(9.5), day.AddHours(10.5), "x"));
                 Assert.True(scheduler.IsConflict(day.AddHours(9), day.AddHours(10), "x"));
+                Assert.True(scheduler.IsConflict(day.AddHours(9), day.AddHours(9.5), "x"));
                 Assert.False(scheduler.IsConflict(day.AddDays(1).AddHours(9), day.AddDays(1).AddHours(10), "x"));
 
                 Assert.Equal(new[] { item }, scheduler.GetConflictItems(day.AddHours(9), day.AddHours(10), "x"));

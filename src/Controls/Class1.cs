@@ -55,6 +55,7 @@ namespace EMR.Winform.Controls
       {
         g.DrawString(day, _headerFont, brush, rect, format);
       }
+      format.Dispose();
       format = new StringFormat
       {
         Alignment = StringAlignment.Near,
@@ -68,6 +69,7 @@ namespace EMR.Winform.Controls
       {
         g.DrawString(dayNum, _headerFont, brush2, rect, format);
       }
+      format.Dispose();
     }
 
     /// <summary>
@@ -124,6 +126,7 @@ namespace EMR.Winform.Controls
       {
         g.DrawString(builder.ToString(), _textFont, brush3, r, format);
       }
+      format.Dispose();
       // The badge sits flush with the top-right corner at 50x15. It is filled even for
       // ScheduleState.None; only its label is skipped.
       var state = new RectangleF()
@@ -143,7 +146,10 @@ namespace EMR.Winform.Controls
         LineAlignment = StringAlignment.Center
       };
       if (scheduleItem.ScheduleState == ScheduleState.None)
+      {
+        format2.Dispose();
         return;
+      }
       // The default label covers Pending and any state not named in the switch.
       string stateDescription = LocalizationManager.GetText("待完成");
       switch (scheduleItem.ScheduleState)
@@ -159,6 +165,7 @@ namespace EMR.Winform.Controls
       {
         g.DrawString(stateDescription, _textFont, brush5, state, format2);
       }
+      format2.Dispose();
     }
 
     /// <summary>
@@ -238,20 +245,22 @@ namespace EMR.Winform.Controls
       if (!this._selectionStarted)
         return;
       DateTime time = this.MaterialSchedulerControl.GetTimeAt(e.X, e.Y);
-      // Selection end is clamped to WorkingHourStart, and 30 minutes are added so the half-hour
-      // under the pointer is included. With WorkingHourStart 8, a pointer at 06:15 gives an end of
-      // 08:30.
+      // The pointer's time is clamped to WorkingHourStart. The half-hours under the pointer and
+      // under the anchor are both included: with WorkingHourStart 8 and the anchor at 09:00, a
+      // pointer at 06:15 selects 08:00 to 09:30, and one at 10:15 selects 09:00 to 10:30.
       if (time.Hour < this.MaterialSchedulerControl.WorkingHourStart)
         time = new DateTime(time.Year, time.Month, time.Day, this.MaterialSchedulerControl.WorkingHourStart, 0, 0);
-      time = time.AddMinutes(30);
       // Dragging above the anchor swaps the ends, so SelectionStart is always the earlier time.
       if (time < this._selectionStart)
       {
         this.MaterialSchedulerControl.SelectionStart = time;
-        this.MaterialSchedulerControl.SelectionEnd = this._selectionStart;
+        this.MaterialSchedulerControl.SelectionEnd = this._selectionStart.AddMinutes(30);
       }
       else
-        this.MaterialSchedulerControl.SelectionEnd = time;
+      {
+        this.MaterialSchedulerControl.SelectionStart = this._selectionStart;
+        this.MaterialSchedulerControl.SelectionEnd = time.AddMinutes(30);
+      }
       this.MaterialSchedulerControl.Invalidate();
     }
 
@@ -470,6 +479,7 @@ namespace EMR.Winform.Controls
                 {
                         new KeyValuePair<string, object>(DataFormats.Serializable, schedule)
                 });
+                bitmap.Dispose();
                 this._control.RaiseScheduleItemMoving(new SchedulerEventArgs(selectedScheduleItem));
               }
               break;

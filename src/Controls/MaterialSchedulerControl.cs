@@ -512,7 +512,6 @@ namespace EMR.Winform.Controls
 
         protected override void OnDragDrop(DragEventArgs e)
         {
-            DragDropRelease(e);
             var isSUppory = e.Data.GetDataPresentEx(DataFormats.Serializable);
             if (isSUppory)
             {
@@ -702,13 +701,13 @@ namespace EMR.Winform.Controls
                 if (item.StartTime.Date != startTime.Date || item.Id == id)
                     continue;
 
-                // Bounds are compared strictly, so an item that only touches the range at an end
-                // does not conflict. An exactly equal range does conflict.
+                // An item that only touches the range at an end does not conflict. An item covering
+                // the range, sharing one or both of its bounds, does.
                 if (item.StartTime > startTime && item.StartTime < endTime)
                     return true;
                 if (item.EndTime > startTime && item.EndTime < endTime)
                     return true;
-                if (item.StartTime < startTime && item.EndTime > endTime)
+                if (item.StartTime <= startTime && item.EndTime >= endTime)
                     return true;
                 if (item.StartTime == startTime && item.EndTime == endTime)
                     return true;
@@ -781,6 +780,8 @@ namespace EMR.Winform.Controls
                     scheduleItem.StartTime = item.StartTime;
                     scheduleItem.EndTime = item.EndTime;
                 }
+                else
+                    newlist.Add(item);
             }
 
             // If the whole day holds no more than the limit, no half hour can exceed it.
@@ -1101,8 +1102,8 @@ namespace EMR.Winform.Controls
                 e.Graphics.DrawRectangle(pen, rect.X, rect.Y, rect.Width, rect.Height);
             }
 
-            // The selection shading goes on the day whose day of month equals SelectionStart's.
-            if (Selection == SelectionType.DateRange && time.Day == SelectionStart.Day)
+            // The selection shading goes on the day whose date equals SelectionStart's.
+            if (Selection == SelectionType.DateRange && time.Date == SelectionStart.Date)
             {
                 var selectionBackRect = GetHourRangeRectangle(SelectionStart, SelectionEnd, rect);
                 using (var brush = new SolidBrush(SchedulerTheme.SelectionBackColor))
@@ -1157,7 +1158,8 @@ namespace EMR.Winform.Controls
 
                     if (halfHourLayout != null && halfHourLayout.Count > 0)
                     {
-                        for (var ap = 0; ap < halfHourLayout.Count; ap++)
+                        // Count keeps rising past the stored MaxConflictCount items.
+                        for (var ap = 0; ap < Math.Min(halfHourLayout.Count, MaxConflictCount); ap++)
                         {
                             var item = halfHourLayout.ScheduleItems[ap];
                             if (paintedAppointment.IndexOf(item) < 0)
@@ -1247,7 +1249,7 @@ namespace EMR.Winform.Controls
         /// Lays a day's items onto 48 half-hour slots, slot = Hour * 2 + Minute / 30. An item fills
         /// slots from its start slot up to but not including its end slot, so 9:45–11:10 fills 19,
         /// 20 and 21. An item ending exactly on the half hour does not take that slot. An item
-        /// whose end slot is not after its start slot takes none.
+        /// whose end slot is not after its start slot takes its start slot alone.
         /// </summary>
         HalfHourLayout[] GetMaxParalelAppointments(List<ScheduleItem> appointments)
         {
@@ -1262,7 +1264,7 @@ namespace EMR.Winform.Controls
             foreach (var appointment in appointments)
             {
                 var start = appointment.StartTime.Hour * 2 + appointment.StartTime.Minute / 30;
-                var end = appointment.EndTime.Hour * 2 + appointment.EndTime.Minute / 30;
+                var end = Math.Max(appointment.EndTime.Hour * 2 + appointment.EndTime.Minute / 30, start + 1);
                 for (int i = start; i < end; i++)
                 {
                     var halfHourLayout = layout[i];
