@@ -63,8 +63,8 @@ namespace EMR.Winform.Tests
                 Assert.Equal(new[] { "Ann", "Bob", "Cid", "Dan" }, Names(grid));
                 Assert.Equal(40, grid.Rows[0].Cells["Age"].Value);
                 Assert.Equal("非常重要", grid.Rows[0].Cells["Grade"].Value);
-                // A member without a description is shown empty.
-                Assert.Null(grid.Rows[1].Cells["Grade"].Value);
+                // A member without a description is shown as itself.
+                Assert.Equal(ScheduleImportGrade.Defualt, grid.Rows[1].Cells["Grade"].Value);
                 Assert.Same(Records[2], ((GridRow)grid.Rows[2]).DataBoundItem);
             }
         }
@@ -81,6 +81,9 @@ namespace EMR.Winform.Tests
                 Assert.True(header.IsGroupRow);
                 Assert.Same(header.Group, ((GridRow)grid.Rows[3]).Group);
                 Assert.Equal(DataGridViewDefaultStyle.GroupRowHeight, header.Height);
+
+                grid.Group(new DefaultGridGroup { Column = grid.Columns["Age"] }, grid.Columns["Age"]);
+                Assert.Contains(" (1)", Names(grid));
             }
         }
 
@@ -153,6 +156,7 @@ namespace EMR.Winform.Tests
                 Assert.Equal(5, grid.GetRowIndex("Y", "Ward"));
                 Assert.Equal(3, grid.GetRowIndex("Dan", "Name"));
                 Assert.Equal(-1, grid.GetRowIndex("Eve", "Name"));
+                Assert.Equal(5, grid.GetRowIndex(null, "Age"));
             }
         }
     }

@@ -212,10 +212,9 @@ namespace EMR.Winform.Controls.DataGridView
             //使用反射获取枚举中的Description属性
             var fieldInfo = type.GetField(enumName);
 
-            // A named enum member without a Description attribute is shown as empty, not as its
-            // name.
+            // A named enum member without a Description attribute keeps its value.
             if (!(Attribute.GetCustomAttribute(fieldInfo, typeof(DescriptionAttribute)) is
-                DescriptionAttribute descriptionAttribute)) return null;
+                DescriptionAttribute descriptionAttribute)) return cellValue;
             return descriptionAttribute.Description;
         }
 
@@ -378,8 +377,8 @@ namespace EMR.Winform.Controls.DataGridView
                 var dt = Rows[i].DataBoundItem;
                 var value =
                     dt.GetType().InvokeMember(propertyName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty, null, dt, null);
-                // A null property value on a data row throws here.
-                if (value.Equals(compareValue))
+                // A null property value matches only a null compareValue.
+                if (Equals(value, compareValue))
                     return i;
             }
             return -1;

@@ -13,7 +13,7 @@ namespace EMR.Winform.Controls.DataGridView
         /// <summary>
         /// 默认值：分组值(个数)
         /// </summary>
-        public virtual string Text => string.Format("{0} ({1})", Value.ToString(), ItemCount);
+        public virtual string Text => string.Format("{0} ({1})", Value, ItemCount);
 
         /// <summary>
         ///     分组的值
