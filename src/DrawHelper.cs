@@ -67,7 +67,7 @@ namespace EMR.Winform
             // arrowSize/2. For Up with size 10, the base runs from centre-5 to centre+5 at 2.5
             // below centre, and the tip is 2.5 above. The caller disposes the path.
             var gp = new GraphicsPath();
-            var center = new PointF(rect.X + rect.Width / 2, rect.Y + rect.Height / 2f);
+            var center = new PointF(rect.X + rect.Width / 2f, rect.Y + rect.Height / 2f);
             switch (direction)
             {
                 case ArrowDirection.Up:

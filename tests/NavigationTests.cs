@@ -46,5 +46,33 @@ namespace EMR.Winform.Tests
                 Assert.Equal(6, changes);
             }
         }
+
+        [Fact]
+        public void FixedWidthItemsDockFarAndOnlyDrawnItemsTakeClicks()
+        {
+            var navigation = new MaterialButtonNavigation { Width = 500, Height = 30, AutoAdjustItem = false, ItemFixedWidth = 100, ItemDockStyle = ItemDockStyle.Far };
+            for (var i = 0; i < 2; i++)
+            {
+                navigation.Items.Add(new MaterialItem { Text = "Item " + i, Name = "item" + i });
+            }
+            using (Ui.Show(navigation))
+            {
+                // Two items of 100 pixels stand at the right edge, from 300.
+                Ui.Click(navigation, 50, 15);
+                Assert.Equal(-1, navigation.SelectedIndex);
+                Ui.Click(navigation, 350, 15);
+                Assert.Equal(0, navigation.SelectedIndex);
+
+                // 250 pixels show two of six items; the gap after them selects nothing.
+                navigation.ItemDockStyle = ItemDockStyle.Near;
+                for (var i = 2; i < 6; i++)
+                {
+                    navigation.Items.Add(new MaterialItem { Text = "Item " + i, Name = "item" + i });
+                }
+                navigation.Width = 250;
+                Ui.Click(navigation, 215, 15);
+                Assert.Equal(0, navigation.SelectedIndex);
+            }
+        }
     }
 }

@@ -37,6 +37,12 @@ namespace EMR.Winform.Tests
                 cancel = false;
                 Ui.Click(selector, 151, 24);
                 Assert.Equal(new[] { "A", "C" }, tabControl.TabPages.Cast<TabPage>().Select(p => p.Text));
+
+                // A new HeaderWidth lays the headers out again: 100 now lies in the first.
+                selector.HeaderWidth = 120;
+                selector.Refresh();
+                Ui.Click(selector, 100, 20);
+                Assert.Equal(0, tabControl.SelectedIndex);
             }
         }
     }

@@ -296,11 +296,12 @@ namespace EMR.Winform.Controls
                     _startX = 0;
                     break;
                 case ItemDockStyle.Center:
-                    // For example, Width 250 with 2 items of 100 gives _startX 25.
-                    _startX = (Width - _visiableCount * ItemWidth) / 2;
+                    // For example, Width 250 with 2 items of 100 gives _startX 25. The fixed-width
+                    // count can exceed ItemCount, so only the items there are counted.
+                    _startX = (Width - Math.Min(_visiableCount, ItemCount) * ItemWidth) / 2;
                     break;
                 case ItemDockStyle.Far:
-                    _startX = Width - _visiableCount * ItemWidth;
+                    _startX = Width - Math.Min(_visiableCount, ItemCount) * ItemWidth;
                     break;
                 case ItemDockStyle.Fill:
                     _startX = 0;
@@ -418,6 +419,7 @@ namespace EMR.Winform.Controls
                     g.DrawString(Items[i].Text, Font, brush, itemRect, sf);   //文本
                 }
             }
+            sf.Dispose();
 
             if (!_isOverFlow) return;   //是否有溢出项
             // Arrows appear only while the cursor is over the control; MouseLeave repaints to hide
@@ -488,7 +490,8 @@ namespace EMR.Winform.Controls
                     }
                 }
                 var target = CalcPointIndex(mouseX);    //目标选中项
-                if (target < 0 || target >= ItemCount) return;
+                // Only an item in the visible window is drawn, so only it can be clicked.
+                if (target < _startIndex || target >= ItemCount || target >= _startIndex + _visiableCount) return;
                 // The early returns skip base.OnMouseClick, so MouseClick is not raised for arrow
                 // clicks, clicks outside any item, or clicks on the already selected item.
                 if (target == SelectedIndex) return;

@@ -142,14 +142,15 @@ namespace EMR.Winform.Controls
 
             #region Calculate rect size and display location
 
-            // Without an icon the icon rectangle has zero size, so the text starts at x = 0.
+            // Without an icon the icon rectangle has zero size, so the text starts at x = 0;
+            // with one, the text starts at its right edge.
             Rectangle iconRect = Icon == null ?
                 new Rectangle(0, 0, 0, 0) :
                 new Rectangle(0, 0, ImageWidth, Height);
 
             // The text area takes what is left: for Width 100, an icon and 2 buttons, it is 100 -
             // 20 - 40 - 20 = 20. It can go negative when there are many buttons.
-            Rectangle textRect = new Rectangle(iconRect.X, iconRect.Y, Width - ImageWidth - ButtonRectWidth - iconRect.Width, Height);
+            Rectangle textRect = new Rectangle(iconRect.Right, iconRect.Y, Width - ImageWidth - ButtonRectWidth - iconRect.Width, Height);
             Rectangle arrowRect = new Rectangle(textRect.Right, 0, ImageWidth, Height);
 
             #endregion
@@ -399,7 +400,7 @@ namespace EMR.Winform.Controls
                 {
                     // In Split style this hit rectangle is worked out separately from the one used
                     // in OnPaint, so the two must be kept in step if the layout changes.
-                    var textRect = Icon == null ? new Rectangle(ContentPadding, 0, Width - ContentPadding - ImageWidth, Height) : new Rectangle(ImageWidth, 0, Width - 40, Height);
+                    var textRect = Icon == null ? new Rectangle(ContentPadding, 0, Width - ContentPadding - ImageWidth - ButtonRectWidth, Height) : new Rectangle(ImageWidth, 0, Width - 40 - ButtonRectWidth, Height);
                     var isSeleted = textRect.Contains(e.Location);
                     if (isSeleted)
                     {

@@ -250,7 +250,9 @@ namespace EMR.Winform.Controls {
                 } else calSize += ItemHeight;
             }
             var offsetY = calSize - _scrollbar.Value;
-            if (offsetY >= 0 && offsetY < Height) return;
+            if (offsetY >= 0 && offsetY <= Height) return;
+            // A row below the view is scrolled up to the bottom edge, one above it down to the top.
+            calSize = offsetY > Height ? calSize - Height : calSize - ItemHeight;
             // The new Value is clamped to Minimum..Maximum+1-LargeChange, the largest value the
             // scrollbar can reach by user scrolling.
             if (calSize <= _scrollbar.Minimum) _scrollbar.Value = _scrollbar.Minimum;
@@ -317,10 +319,13 @@ namespace EMR.Winform.Controls {
                     posY += ItemHeight;
                     if (i > HoverIndex) {
                         HoverIndex = i;
-                        if (_scrollbar.Value + posY > Height) {
+                        if (posY - _scrollbar.Value > Height) {
                             // Puts the new row's bottom edge at the control's bottom. For example,
                             // posY 150 with Height 125 gives Value 25.
                             _scrollbar.Value = posY - Height;
+                        } else if (posY - _scrollbar.Value <= 0) {
+                            // A row above the view is scrolled down to the top edge.
+                            _scrollbar.Value = posY - ItemHeight;
                         }
                         Invalidate();
                         return;

@@ -74,6 +74,7 @@ namespace EMR.Winform.Controls
             set
             {
                 _headerWidth = value;
+                _tabRects = null;
                 Invalidate();
             }
         }
@@ -84,6 +85,7 @@ namespace EMR.Winform.Controls
             set
             {
                 _itemDockStyle = value;
+                _tabRects = null;
                 Invalidate();
             }
         }
@@ -132,8 +134,8 @@ namespace EMR.Winform.Controls
             // With no pages there is nothing to lay out, so only the background is cleared.
             if (_baseTabControl == null || _baseTabControl.TabCount < 1) return;
 
-            // The layout is rebuilt only when the tab count changes; a change of width,
-            // HeaderWidth or dock style does not trigger a rebuild here.
+            // The layout is rebuilt when the tab count changes, and after a change of width,
+            // HeaderWidth or dock style, which clears it.
             if (_tabRects == null || !(_tabRects.Count == _baseTabControl.TabCount))
                 UpdateTabRects();
             // Hover is taken from the live cursor position, which is why mouse move and leave
@@ -303,6 +305,12 @@ namespace EMR.Winform.Controls
             base.OnMouseLeave(e);
         }
 
+        protected override void OnResize(EventArgs e)
+        {
+            _tabRects = null;
+            base.OnResize(e);
+        }
+
         /// <summary>
         /// Lays the headers out in a row, all of one width, starting at leftMargin, each as high as
         /// the control.
@@ -343,7 +351,8 @@ namespace EMR.Winform.Controls
                     break;
             }
             // Headers never shrink below the close button width, so they can run past the right
-            // edge; IsItemFull is set here but never cleared.
+            // edge; IsItemFull tells whether they do.
+            IsItemFull = false;
             if (itemWidth < CloseBtnRectWidth)
             {
                 itemWidth = CloseBtnRectWidth;

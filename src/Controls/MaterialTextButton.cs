@@ -29,6 +29,7 @@ namespace EMR.Winform.Controls
                 {
                     GraphicsPath path = DrawHelper.CreateRoundRect(ClientRectangle, Radius);
                     graphics.FillPath(b, path);
+                    path.Dispose();
                 }
                 else
                 {
