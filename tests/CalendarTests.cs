@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Windows.Forms;
 using EMR.Winform.Controls;
 using EMR.Winform.Theme;
 using Xunit;
@@ -32,7 +33,8 @@ namespace EMR.Winform.Tests
             {
                 var selected = 0;
                 calendar.DateSelected += (s, e) => selected++;
-                // Row 4, column 4: 29 April + 25 days.
+                // Row 4, column 4: 29 April + 25 days, MinDate's own day.
+                calendar.MinDate = new DateTime(2024, 5, 24, 10, 0, 0);
                 var cell = Cell(4, 4);
                 Ui.Click(calendar, cell.X, cell.Y);
                 Assert.Equal(new DateTime(2024, 5, 24), calendar.Date);
@@ -74,16 +76,29 @@ namespace EMR.Winform.Tests
                 // The preset panel takes the left 70 pixels: the grid cells are 32 by 43.14.
                 var later = Cell(4, 4, 73, 32, 43.14f);
                 var earlier = Cell(2, 1, 73, 32, 43.14f);
-                Ui.Click(calendar, later.X, later.Y);
-                Assert.Equal(0, ranges);
+
+                // An EndDate set alone is painted as the first end; a click gives the other.
+                calendar.EndDate = new DateTime(2024, 5, 24);
+                using (var bitmap = new Bitmap(calendar.Width, calendar.Height))
+                using (var g = Graphics.FromImage(bitmap))
+                {
+                    Ui.Call(calendar, "OnPaint", new PaintEventArgs(g, calendar.ClientRectangle));
+                }
                 Ui.Click(calendar, earlier.X, earlier.Y);
                 Assert.Equal(1, ranges);
                 Assert.Equal(new DateTime(2024, 5, 7), calendar.StartDate);
                 Assert.Equal(new DateTime(2024, 5, 24, 23, 59, 59), calendar.EndDate);
 
+                Ui.Click(calendar, later.X, later.Y);
+                Assert.Equal(1, ranges);
+                Ui.Click(calendar, earlier.X, earlier.Y);
+                Assert.Equal(2, ranges);
+                Assert.Equal(new DateTime(2024, 5, 7), calendar.StartDate);
+                Assert.Equal(new DateTime(2024, 5, 24, 23, 59, 59), calendar.EndDate);
+
                 // The second preset is the last seven days.
                 Ui.Click(calendar, 10, 45);
-                Assert.Equal(2, ranges);
+                Assert.Equal(3, ranges);
                 Assert.Equal(DateTime.Today.AddDays(-6), calendar.StartDate);
                 Assert.Equal(DateTime.Today.AddDays(1).AddSeconds(-1), calendar.EndDate);
             }

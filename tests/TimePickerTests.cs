@@ -41,14 +41,15 @@ namespace EMR.Winform.Tests
                 Ui.Type(picker, "4x5");
                 Assert.Equal(45, picker.Time.Minute);
 
+                // Another cell starts afresh.
                 Ui.Down(picker, 55, 10);
                 Ui.Type(picker, "7");
-                Assert.Equal(57, picker.Time.Second);
+                Assert.Equal(7, picker.Time.Second);
 
-                // The last digit and this one give 77 for the hour: clamped to 23, then past
-                // MaxTime the whole time becomes MaxTime.
+                // 77 for the hour is clamped to 23, then past MaxTime the whole time becomes
+                // MaxTime.
                 Ui.Down(picker, 10, 10);
-                Ui.Type(picker, "7");
+                Ui.Type(picker, "77");
                 Assert.Equal("10:30:00", picker.Time.GetFormatString(true));
 
                 // A minimum above the maximum is ignored; one above the time raises the time.

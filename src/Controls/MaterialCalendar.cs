@@ -384,12 +384,19 @@ namespace EMR.Winform.Controls
 
             var mousePos = PointToClient(MousePosition);
             // Mini mode shrinks the title, the button heights and the padding before any layout is
-            // computed. The later draw calls and the mouse hit tests read these fields.
+            // computed, and a larger size restores them. The later draw calls and the mouse hit
+            // tests read these fields.
             if (IsMiniMode)
             {
                 _titleHeight = 25;
                 _buttonHeight = 25;
                 _todayBtnPadding = 3;
+            }
+            else
+            {
+                _titleHeight = 35;
+                _buttonHeight = 30;
+                _todayBtnPadding = 5;
             }
             // The order matters. The title uses `_leftPanelRect.Right`, the arrows use the title
             // rectangles, and the content uses the title and today rectangles.
@@ -660,12 +667,12 @@ namespace EMR.Winform.Controls
                                         else if (IsSelecting)
                                         {
                                             // While picking the second end, the cells between the
-                                            // first end and the hovered date are shaded as a
+                                            // end already set and the hovered date are shaded as a
                                             // preview.
                                             specialDay = specialDay && !isHightLight;
                                             var dt = GetDateAt(mousePos);
-                                            var minDt = GetMinDate(_date1.Value, dt);
-                                            var maxDt = GetMaxDate(_date1.Value, dt);
+                                            var minDt = GetMinDate((_date1 ?? _date2).Value, dt);
+                                            var maxDt = GetMaxDate((_date1 ?? _date2).Value, dt);
                                             isRange = cursor.Date > minDt && cursor.Date < maxDt;
                                         }
                                         break;
@@ -845,7 +852,7 @@ namespace EMR.Winform.Controls
             }
             else if (mousePos.Y < _buttonHeight * 3)
             {
-                _date1 = DateTime.Now.Date; _date2 = DateTime.Now.Date.AddDays(-30);
+                _date1 = DateTime.Now.Date; _date2 = DateTime.Now.Date.AddDays(-29);
                 RaiseDateRangedEvent();
             }
             else if (mousePos.Y < _buttonHeight * 4)
@@ -877,7 +884,8 @@ namespace EMR.Winform.Controls
                     // Clicks on the weekday header row select nothing.
                     if (mousePos.Y >= _gridRectangle.Y && mousePos.Y <= _gridRectangle.Y + _gridRectangle.Height / 7f)
                         return;
-                    if (date < MinDate || date > MaxDate) return;
+                    // Days are compared by date, as they are drawn, so MinDate's own day counts.
+                    if (date < MinDate.Date || date > MaxDate) return;
                     // `Date` is updated in range mode too, which also moves the view.
                     Date = date;
                     if (_calenderViewType != CalenderViewType.RangeSelection)
@@ -887,10 +895,11 @@ namespace EMR.Winform.Controls
                     else
                     {
                         // The first range click sets `_date1` and clears `_date2`, which starts
-                        // selecting. The second click sets `_date2` and raises the range event.
+                        // selecting. The second click sets the end not yet set and raises the
+                        // range event.
                         if (IsSelecting)
                         {
-                            _date2 = date;
+                            if (_date1.HasValue) _date2 = date; else _date1 = date;
                             RaiseDateRangedEvent();
                         }
                         else
@@ -985,6 +994,7 @@ namespace EMR.Winform.Controls
         /// </summary>
         private void TodayTextClicked()
         {
+            if (DateTime.Now.Date < MinDate.Date || DateTime.Now.Date > MaxDate) return;
             Date = DateTime.Now;
             DateSelected?.Invoke(this, EventArgs.Empty);
         }

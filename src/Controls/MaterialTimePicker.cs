@@ -110,6 +110,8 @@ namespace EMR.Winform.Controls
             set
             {
                 _selectionArea = value;
+                // Another cell starts two-digit entry afresh.
+                _preKeyDownValue = 0;
                 Caret.Hide();
                 Invalidate();
             }
@@ -150,7 +152,7 @@ namespace EMR.Winform.Controls
             {
                 // Draws a line on the left edge of the arrow strip and a line across its middle,
                 // splitting it into the up half and the down half.
-                g.DrawLine(borderPen, Width - ArrowWidth, 1, Width - 1, Height - 1);
+                g.DrawLine(borderPen, Width - ArrowWidth, 1, Width - ArrowWidth, Height - 1);
                 g.DrawLine(borderPen, Width - ArrowWidth + 1, (Height - 2) / 2, Width - 2, (Height - 2) / 2);
             }
 
