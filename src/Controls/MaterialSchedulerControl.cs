@@ -732,7 +732,7 @@ namespace EMR.Winform.Controls
                 if (item.StartTime.Date != startTime.Date || item.Id == id)
                     continue;
 
-                // Unlike IsConflict, the last case uses <= and >=, so an item covering the whole
+                // As in IsConflict, the last case uses <= and >=, so an item covering the whole
                 // range with equal bounds is counted. The else-if chain adds each item at most
                 // once.
                 if (item.StartTime > startTime && item.StartTime < endTime)
