@@ -444,8 +444,8 @@ namespace EMR.Winform.Controls
                 return;
             _isDragOver = true;
             ClearSelection();
-            var isSUppory = drgevent.Data.GetDataPresentEx(DataFormats.Serializable);
-            if (isSUppory)
+            var isSupported = drgevent.Data.GetDataPresentEx(DataFormats.Serializable);
+            if (isSupported)
             {
                 drgevent.Effect = DragDropEffects.Copy; //传递对象，在移动源会删除， 在复制源不变。 需要返回丢弃效果
                 DropTargetHelper.DragEnter(this, drgevent.Data, new Point(drgevent.X, drgevent.Y), drgevent.Effect);
@@ -478,8 +478,8 @@ namespace EMR.Winform.Controls
             // Repaints on every drag-over so the half-hour cell under the cursor stays
             // highlighted.
             Invalidate();
-            var isSUppory = e.Data.GetDataPresentEx(DataFormats.Serializable);
-            if (isSUppory)
+            var isSupported = e.Data.GetDataPresentEx(DataFormats.Serializable);
+            if (isSupported)
             {
                 if (e.Data.GetDataEx(DataFormats.Serializable) is ScheduleItem data)
                 {
@@ -512,8 +512,8 @@ namespace EMR.Winform.Controls
 
         protected override void OnDragDrop(DragEventArgs e)
         {
-            var isSUppory = e.Data.GetDataPresentEx(DataFormats.Serializable);
-            if (isSUppory)
+            var isSupported = e.Data.GetDataPresentEx(DataFormats.Serializable);
+            if (isSupported)
             {
                 if (e.Data.GetDataEx(DataFormats.Serializable) is ScheduleItem data)
                 {
@@ -675,13 +675,11 @@ namespace EMR.Winform.Controls
 
             // The header band never hits an item. Where rectangles overlap, the first match in
             // dictionary order wins.
-            var view = ScheduleItemViews
+            return ScheduleItemViews
                 .Values
-                .Where(view1 => view1.Rectangle.Contains(x, y))
-                .Select(view1 => view1.ScheduleItem)
+                .Where(view => view.Rectangle.Contains(x, y))
+                .Select(view => view.ScheduleItem)
                 .FirstOrDefault();
-
-            return view;
         }
         
         /// <summary>
@@ -761,12 +759,12 @@ namespace EMR.Winform.Controls
                 return true;
 
             ScheduleItemList newlist = new ScheduleItemList();
-            foreach (ScheduleItem tp in list)
+            foreach (ScheduleItem cachedItem in list)
             {
                 // The time edit below and the ConflictCount written by GetMaxParalelAppointments
                 // both act on the objects Clone() returned.
-                ScheduleItem xitem = tp.Clone() as ScheduleItem;
-                newlist.Add(xitem);
+                ScheduleItem copy = cachedItem.Clone() as ScheduleItem;
+                newlist.Add(copy);
             }
             //Relayout：newlist add item or change list item
             if (isnew)
@@ -795,13 +793,13 @@ namespace EMR.Winform.Controls
             {
                 if (halfHourLayout != null && halfHourLayout.ScheduleItems != null && halfHourLayout.ScheduleItems.Length != 0)
                 {
-                    int exitCount = 0;
+                    int itemCount = 0;
                     foreach (ScheduleItem scheduleItem in halfHourLayout.ScheduleItems)
                     {
                         if (scheduleItem != null)
-                            exitCount++;
+                            itemCount++;
                     }
-                    if (exitCount > maxConflictLength)
+                    if (itemCount > maxConflictLength)
                     {
                         // Slot index to time of day: slot 19 is odd, so it becomes (19 - 1) / 2 =
                         // 9 and ":30". For day 15 this gives "15日9:30". Slot 20 gives "10:00".
@@ -940,8 +938,7 @@ namespace EMR.Winform.Controls
 
         private ScheduleItem FindVisiableItemById(string id)
         {
-            var item = ScheduleItemViews.Where(scheduleItemView => scheduleItemView.Key.Id == id).Select(scheduleItemView => scheduleItemView.Key).FirstOrDefault();
-            return item;
+            return ScheduleItemViews.Where(scheduleItemView => scheduleItemView.Key.Id == id).Select(scheduleItemView => scheduleItemView.Key).FirstOrDefault();
         }
 
         private void AdjustScrollbar()
@@ -1014,12 +1011,12 @@ namespace EMR.Winform.Controls
                 e.Graphics.FillRectangle(linearGradientBrush, ClientRectangle);
             }
 
-            using (var pen0 = new Pen(SchedulerTheme.LineColor))
+            using (var linePen = new Pen(SchedulerTheme.LineColor))
             {
-                e.Graphics.DrawLine(pen0, rect.Left, rect.Y, rect.Width, rect.Y);
+                e.Graphics.DrawLine(linePen, rect.Left, rect.Y, rect.Width, rect.Y);
             }
 
-            using (var pen1 = new Pen(SchedulerTheme.HourSperatorColor))
+            using (var hourPen = new Pen(SchedulerTheme.HourSperatorColor))
             {
                 for (var i = 0; i < Hours; i++)
                 {
@@ -1030,7 +1027,7 @@ namespace EMR.Winform.Controls
                     // nor a label.
                     if (r.Y > 15)
                     {
-                        e.Graphics.DrawLine(pen1, r.Left, r.Y, r.Width, r.Y);
+                        e.Graphics.DrawLine(hourPen, r.Left, r.Y, r.Width, r.Y);
                         _renderer.DrawHourLabel(e.Graphics, r, i + _workingHourStart);
                     }
                 }

@@ -65,9 +65,9 @@ namespace EMR.Winform.Controls
       var dayNum = date.ToString("MM-dd");
       if (rect.Width < 110)
         dayNum = date.ToString("dd");
-      using (SolidBrush brush2 = new SolidBrush(color))
+      using (SolidBrush brush = new SolidBrush(color))
       {
-        g.DrawString(dayNum, _headerFont, brush2, rect, format);
+        g.DrawString(dayNum, _headerFont, brush, rect, format);
       }
       format.Dispose();
     }
@@ -87,10 +87,10 @@ namespace EMR.Winform.Controls
       RectangleF gripRect = rect;
       // The grip is one pixel wider than gripWidth. Text starts 5px past gripWidth, so a grip of 5
       // puts the text at X+10.
-      gripRect.Width = (float)(gripWidth + 1);
-      using (SolidBrush brush2 = new SolidBrush(itemStyle.ImportGradeColor))
+      gripRect.Width = gripWidth + 1;
+      using (SolidBrush brush = new SolidBrush(itemStyle.ImportGradeColor))
       {
-        g.FillRectangle(brush2, gripRect);
+        g.FillRectangle(brush, gripRect);
       }
       // DrawRectangle paints Width+1 pixels across, so one pixel is taken off to keep the
       // outline's right edge inside the item's rectangle.
@@ -103,7 +103,7 @@ namespace EMR.Winform.Controls
         }
       }
       RectangleF r = rect;
-      r.X = r.X + ((float)gripWidth) + 5f;
+      r.X = r.X + gripWidth + 5f;
       // The first 16px are left for the 15px-tall status badge row, so text begins below it.
       r.Y = r.Y + 16f;
       r.Width -= 4f;
@@ -122,9 +122,9 @@ namespace EMR.Winform.Controls
         builder.AppendLine(scheduleItem.Subject);
       if (!string.IsNullOrEmpty(scheduleItem.Remark))
         builder.AppendLine(scheduleItem.Remark);
-      using (SolidBrush brush3 = new SolidBrush(itemStyle.TextColor))
+      using (SolidBrush brush = new SolidBrush(itemStyle.TextColor))
       {
-        g.DrawString(builder.ToString(), _textFont, brush3, r, format);
+        g.DrawString(builder.ToString(), _textFont, brush, r, format);
       }
       format.Dispose();
       // The badge sits flush with the top-right corner at 50x15. It is filled even for
@@ -136,9 +136,9 @@ namespace EMR.Winform.Controls
         Width = 50,
         Height = 15
       };
-      using (SolidBrush brush4 = new SolidBrush(itemStyle.StateColor))
+      using (SolidBrush brush = new SolidBrush(itemStyle.StateColor))
       {
-        g.FillRectangle(brush4, state);
+        g.FillRectangle(brush, state);
       }
       StringFormat format2 = new StringFormat
       {
@@ -161,9 +161,9 @@ namespace EMR.Winform.Controls
           stateDescription = LocalizationManager.GetText("已逾期");
           break;
       }
-      using (SolidBrush brush5 = new SolidBrush(itemStyle.TextColorReverse))
+      using (SolidBrush brush = new SolidBrush(itemStyle.TextColorReverse))
       {
-        g.DrawString(stateDescription, _textFont, brush5, state, format2);
+        g.DrawString(stateDescription, _textFont, brush, state, format2);
       }
       format2.Dispose();
     }
@@ -437,7 +437,7 @@ namespace EMR.Winform.Controls
               }
               // Only a grab point inside the shown day range (after adding the offset) moves the
               // item. Outside it the item stays where it is.
-              if (time.Date >= this._control.StartDate.Date && time <= this._control.StartDate.AddDays((double)this._control.DaysToShow).Date)
+              if (time.Date >= this._control.StartDate.Date && time <= this._control.StartDate.AddDays(this._control.DaysToShow).Date)
               {
                 if (time.Hour < this._control.WorkingHourStart)
                   time = new DateTime(time.Year, time.Month, time.Day, this._control.WorkingHourStart, 0, 0);
@@ -445,12 +445,12 @@ namespace EMR.Winform.Controls
                 // 19:20 becomes 17:00.
                 if (time.Hour >= this._control.WorkingHourEnd)
                   time = new DateTime(time.Year, time.Month, time.Day, this._control.WorkingHourEnd - 1, 0, 0);
-                DateTime time2 = time.Add(this._length);
+                DateTime endTime = time.Add(this._length);
                 // A move whose end would cross into another day of the month is ignored. The same
                 // rule keeps resizes on one day.
-                if (time2.Day != time.Day)
+                if (endTime.Day != time.Day)
                   break;
-                if (!this._control.AllowConflict && this._control.IsConflict(time, time2, selectedScheduleItem.Id))
+                if (!this._control.AllowConflict && this._control.IsConflict(time, endTime, selectedScheduleItem.Id))
                   return;
                 // The drag carries a copy with the original times and Normaly grade. The selected
                 // item is not moved here; the drop target gets the copy.
@@ -471,7 +471,7 @@ namespace EMR.Winform.Controls
                 Bitmap bitmap = new Bitmap((int)rectangle.Width, (int)rectangle.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                 using (Graphics g = Graphics.FromImage(bitmap))
                 {
-                  this._control.Renderer.DrawScheduleItem(g, new RectangleF(0.0f, 0.0f, (float)bitmap.Width, (float)bitmap.Height), schedule, false, 5, true, false);
+                  this._control.Renderer.DrawScheduleItem(g, new RectangleF(0.0f, 0.0f, bitmap.Width, bitmap.Height), schedule, false, 5, true, false);
                 }
                 // Point(5, 28) is the cursor's offset inside the drag image, which is drawn with
                 // grip 5 and times shown.
