@@ -618,10 +618,10 @@ namespace EMR.Winform.Controls
                 {
                     var cellRect = new RectangleF(minX + cellWidth * col, minY + row * cellHeight, cellWidth, cellHeight);
                     string text;
-                    var isMouseHover = false;
+                    var isToday = false;
                     // Starts as "mouse is over this cell"; later lines narrow it for the header
                     // and for the selection ends.
-                    var specialDay = cellRect.Contains(mousePos);
+                    var isMouseHover = cellRect.Contains(mousePos);
                     var isLowLight = false;
                     var isOutRange = false;
                     var isHightLight = false;
@@ -634,16 +634,15 @@ namespace EMR.Winform.Controls
                             text = row == 0 ? IsMiniMode ? System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetShortestDayName(cursor.DayOfWeek) : System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetAbbreviatedDayName(cursor.DayOfWeek) : cursor.Day.ToString();
                             if (row == 0)
                             {
-                                specialDay = false;
+                                isMouseHover = false;
                                 isRange = false;
                             }
                             else
                             {
                                 isLowLight = cursor.Month != ViewDate.Month;
                                 isOutRange = cursor.Date > MaxDate.Date || cursor.Date < MinDate.Date;
-                                // Despite the name, this marks today's cell, which gets a dot
-                                // below.
-                                isMouseHover = cursor.Date == DateTime.Now.Date;
+                                // Today's cell gets a dot below.
+                                isToday = cursor.Date == DateTime.Now.Date;
                                 isHightLight = cursor.Date == Date.Date;
 
                                 switch (CalenderViewType)
@@ -669,7 +668,7 @@ namespace EMR.Winform.Controls
                                             // While picking the second end, the cells between the
                                             // end already set and the hovered date are shaded as a
                                             // preview.
-                                            specialDay = specialDay && !isHightLight;
+                                            isMouseHover = isMouseHover && !isHightLight;
                                             var dt = GetDateAt(mousePos);
                                             var minDt = GetMinDate((_date1 ?? _date2).Value, dt);
                                             var maxDt = GetMaxDate((_date1 ?? _date2).Value, dt);
@@ -707,10 +706,10 @@ namespace EMR.Winform.Controls
                     switch (CalenderViewType)
                     {
                         case CalenderViewType.DayView:
-                            if (isHightLight | specialDay) backgroundColor = Theme.BaseLine.Hover;
+                            if (isHightLight | isMouseHover) backgroundColor = Theme.BaseLine.Hover;
                             break;
                         case CalenderViewType.WeekView:
-                            if (specialDay) backgroundColor = Theme.BaseLine.Hover;
+                            if (isMouseHover) backgroundColor = Theme.BaseLine.Hover;
                             else if (isRange) backgroundColor = Theme.BaseLine.Background;
                             break;
                         case CalenderViewType.RangeSelection:
@@ -721,7 +720,7 @@ namespace EMR.Winform.Controls
                             }
                             else
                             {
-                                if (specialDay)
+                                if (isMouseHover)
                                 {
                                     // While selecting, the hovered cell is drawn as a candidate
                                     // end, with the same color as a chosen end.
@@ -757,14 +756,14 @@ namespace EMR.Winform.Controls
                         }
                     }
 
-                    if (isMouseHover && HightlightToday && IsMiniMode == false)
+                    if (isToday && HightlightToday && IsMiniMode == false)
                     {
                         // An 8px dot centered horizontally, 3px above the cell bottom. It is
                         // skipped in mini mode because the cells are too small.
                         var pointRect = new RectangleF(cellRect.X + (cellRect.Width - 8) / 2f, cellRect.Bottom - 8 - 3, 8, 8);
 
-                        using (var disableBrush = new SolidBrush(Theme.ThemeColor.Primary))
-                            g.FillEllipse(disableBrush, pointRect);
+                        using (var dotBrush = new SolidBrush(Theme.ThemeColor.Primary))
+                            g.FillEllipse(dotBrush, pointRect);
                     }
 
                     index++;
@@ -1089,9 +1088,9 @@ namespace EMR.Winform.Controls
                     // Cuts the last digit to get the decade. For example, 2024 gives "202", so
                     // `minYear` is 2020 and `maxYear` is 2029.
                     var year = ViewDate.Year.ToString();
-                    var yearAfix = year.Substring(0, year.Length - 1);
-                    var minYear = int.Parse(yearAfix + "0");
-                    var maxYear = int.Parse(yearAfix + "9");
+                    var decadePrefix = year.Substring(0, year.Length - 1);
+                    var minYear = int.Parse(decadePrefix + "0");
+                    var maxYear = int.Parse(decadePrefix + "9");
 
                     // The range pads one year on each side: 2019 through 2030, which is 12 years
                     // and fills the 3x4 grid. The day is clamped so that the 29th of February in a
