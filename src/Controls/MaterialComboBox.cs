@@ -11,7 +11,7 @@ namespace EMR.Winform.Controls
     public class MaterialComboBox : MaterialDropDownControl
     {
         private MaterialDropDownList _dropDownControl;
-        public DropDownButtonStyle ButtonStyle
+        public new DropDownButtonStyle ButtonStyle
         {
             get => base.ButtonStyle;
             set => base.ButtonStyle = value;
@@ -57,7 +57,7 @@ namespace EMR.Winform.Controls
         private int _selectedIndex = -1;
 
         [System.ComponentModel.Browsable(false)]
-        public MaterialImageButtonCollection Buttons => base.Buttons;
+        public new MaterialImageButtonCollection Buttons => base.Buttons;
         public event MaterialImageButtonDelegate ButtonsClicked;
 
         public string Hint { get; set; } = "请选择";
@@ -114,12 +114,12 @@ namespace EMR.Winform.Controls
             var foreColor = SelectedItem == null ? Theme.TextColor.PromptText : ForeColor;
 
             var textSize = g.MeasureString(text, Font);
-            var heght = Height > textSize.Height + 2 ? (int)textSize.Height + 2 : Height;
+            var height = Height > textSize.Height + 2 ? (int)textSize.Height + 2 : Height;
             var yOffset = Height > textSize.Height + 2 ? (Height - (int)textSize.Height - 2) / 2 : 0;
             textRect.X += ContentPadding;
             textRect.Width -= ContentPadding;
             textRect.Y += yOffset;
-            textRect.Height = heght;
+            textRect.Height = height;
 
             using (SolidBrush foreBrush = new SolidBrush(foreColor))
             {

@@ -183,8 +183,8 @@ namespace EMR.Winform.Controls
                 case DropDownButtonStyle.Text:
                     // Text style paints the parent's back colour, so it needs a Parent whenever it
                     // is painted.
-                    var backColor2 = MouseState == MouseState.Hover ? EMR.Winform.Theme.NeutralColorPalette.LightColor02 : Parent.BackColor;
-                    g.Clear(backColor2);
+                    var textBackColor = MouseState == MouseState.Hover ? EMR.Winform.Theme.NeutralColorPalette.LightColor02 : Parent.BackColor;
+                    g.Clear(textBackColor);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -216,12 +216,12 @@ namespace EMR.Winform.Controls
             var textSize = g.MeasureString(Text, Font);
             // The text box is cut to the text height plus 2 and centred: with Height 23 and a text
             // height of 17, it gets height 19 and offset 2.
-            var heght = Height > textSize.Height + 2 ? (int)textSize.Height + 2 : Height;
+            var height = Height > textSize.Height + 2 ? (int)textSize.Height + 2 : Height;
             var yOffset = Height > textSize.Height + 2 ? (Height - (int)textSize.Height - 2) / 2 : 0;
             textRect.X += ContentPadding;
             textRect.Width -= ContentPadding;
             textRect.Y += yOffset;
-            textRect.Height = heght;
+            textRect.Height = height;
 
             using (SolidBrush foreBrush = new SolidBrush(ForeColor))
             {
@@ -389,7 +389,7 @@ namespace EMR.Winform.Controls
                     // Turns the click position into a button number starting at 1. With 2 buttons,
                     // an x that is 1 to 20 pixels into the strip gives 1, and 21 to 40 gives 2. A
                     // click exactly on the strip boundary goes to the drop-down instead.
-                    var imgBtnIndex = (int)Math.Ceiling((e.X - Width + ButtonRectWidth) / 20d);
+                    var imgBtnIndex = (int)Math.Ceiling((e.X - Width + ButtonRectWidth) / (double)ImageWidth);
                     OnImageButtonClicked(imgBtnIndex);
                 }
                 else if (DropDownStyle == DropDownStyle.Dropdown)
@@ -400,9 +400,8 @@ namespace EMR.Winform.Controls
                 {
                     // In Split style this hit rectangle is worked out separately from the one used
                     // in OnPaint, so the two must be kept in step if the layout changes.
-                    var textRect = Icon == null ? new Rectangle(ContentPadding, 0, Width - ContentPadding - ImageWidth - ButtonRectWidth, Height) : new Rectangle(ImageWidth, 0, Width - 40 - ButtonRectWidth, Height);
-                    var isSeleted = textRect.Contains(e.Location);
-                    if (isSeleted)
+                    var textRect = Icon == null ? new Rectangle(ContentPadding, 0, Width - ContentPadding - ImageWidth - ButtonRectWidth, Height) : new Rectangle(ImageWidth, 0, Width - 2 * ImageWidth - ButtonRectWidth, Height);
+                    if (textRect.Contains(e.Location))
                     {
                         OnButtonClicked();
                     }

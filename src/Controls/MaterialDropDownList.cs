@@ -6,13 +6,13 @@ namespace EMR.Winform.Controls
     /// </summary>
     public class MaterialDropDownList : MaterialItemListControl
     {
-        public bool AutoHeight
+        public new bool AutoHeight
         {
             get => base.AutoHeight;
             set => base.AutoHeight = value;
         }
 
-        public int MaxVisiableItemCount
+        public new int MaxVisiableItemCount
         {
             get => base.MaxVisiableItemCount;
             set => base.MaxVisiableItemCount = value;
