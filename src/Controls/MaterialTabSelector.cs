@@ -136,7 +136,7 @@ namespace EMR.Winform.Controls
 
             // The layout is rebuilt when the tab count changes, and after a change of width,
             // HeaderWidth or dock style, which clears it.
-            if (_tabRects == null || !(_tabRects.Count == _baseTabControl.TabCount))
+            if (_tabRects == null || _tabRects.Count != _baseTabControl.TabCount)
                 UpdateTabRects();
             // Hover is taken from the live cursor position, which is why mouse move and leave
             // invalidate the control.
@@ -162,20 +162,19 @@ namespace EMR.Winform.Controls
                     var currentRect = _tabRects[i];
                     // onHover
                     var onHover = currentRect.Contains(mousePos);
-                    // current selected
-                    var currentSelectedIndex = i == _baseTabControl.SelectedIndex;
+                    var isSelected = i == _baseTabControl.SelectedIndex;
 
                     // is show close button
-                    var isShowCloseBtn = AllowClose && (onHover || currentSelectedIndex);
+                    var isShowCloseBtn = AllowClose && (onHover || isSelected);
 
                     // selected button will always show close button, normal button only can show close button at (width >= 38)
-                    if (isShowCloseBtn && !currentSelectedIndex && currentRect.Width < 38)
+                    if (isShowCloseBtn && !isSelected && currentRect.Width < CloseBtnRectWidth + MiniTextRectWidth)
                         isShowCloseBtn = false;
 
                     // is show text
-                    var isShowText = isShowCloseBtn ? currentRect.Width >= 38 : currentRect.Width >= MiniTextRectWidth;
+                    var isShowText = isShowCloseBtn ? currentRect.Width >= CloseBtnRectWidth + MiniTextRectWidth : currentRect.Width >= MiniTextRectWidth;
                     // 绘制背景色
-                    if (currentSelectedIndex)
+                    if (isSelected)
                     {
                         using (var b = new SolidBrush(Theme.BaseLine.Surface))
                         {
@@ -237,7 +236,7 @@ namespace EMR.Winform.Controls
 
                     // The selected tab is outlined left, top and right and left open at the
                     // bottom; other tabs get only a 12 high splitter on the right edge.
-                    if (currentSelectedIndex)
+                    if (isSelected)
                     {
                         using (var p = new Pen(Theme.BaseLine.Line))
                         {
@@ -278,7 +277,7 @@ namespace EMR.Winform.Controls
                     if (args.Cancel) return;
 
                     // when the TabPage being removed is left to the end tab
-                    if (!(i > _previousSelectedTabIndex)) _previousSelectedTabIndex--;
+                    if (i <= _previousSelectedTabIndex) _previousSelectedTabIndex--;
 
                     _baseTabControl.TabPages.RemoveAt(i);
                     _closeBtnRects.Remove(i);
@@ -343,11 +342,11 @@ namespace EMR.Winform.Controls
                 case ItemDockStyle.Center:
                     // e.g. width 500, 3 tabs at 80 gives a margin of (500 - 240) / 2 = 130.
                     leftMargin = (Width - _baseTabControl.TabCount * itemWidth) / 2;
-                    if (!(leftMargin > 0)) leftMargin = 0;
+                    if (leftMargin < 0) leftMargin = 0;
                     break;
                 case ItemDockStyle.Far:
                     leftMargin = Width - _baseTabControl.TabCount * itemWidth;
-                    if (!(leftMargin > 0)) leftMargin = 0;
+                    if (leftMargin < 0) leftMargin = 0;
                     break;
             }
             // Headers never shrink below the close button width, so they can run past the right
