@@ -394,8 +394,8 @@ namespace EMR.Winform.Controls
                     {
                         // DrawRectangle covers width+1 and height+1 pixels. Trimming keeps the
                         // bottom edge, and the last item's right edge, inside the control.
-                        var resetRect = i == _startIndex + visiableCount - 1 ? new RectangleF(itemRect.X, itemRect.Y, itemRect.Width - 1, itemRect.Height - 1) : new RectangleF(itemRect.X, itemRect.Y, itemRect.Width, itemRect.Height - 1);
-                        g.DrawRectangle(pen, resetRect.X, resetRect.Y, resetRect.Width, resetRect.Height); //绘制鼠标悬停边框
+                        var borderRect = i == _startIndex + visiableCount - 1 ? new RectangleF(itemRect.X, itemRect.Y, itemRect.Width - 1, itemRect.Height - 1) : new RectangleF(itemRect.X, itemRect.Y, itemRect.Width, itemRect.Height - 1);
+                        g.DrawRectangle(pen, borderRect.X, borderRect.Y, borderRect.Width, borderRect.Height); //绘制鼠标悬停边框
                     }
 
                 }

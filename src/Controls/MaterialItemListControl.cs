@@ -209,8 +209,8 @@ namespace EMR.Winform.Controls {
             if (IsDrawCheckBox) {
                 // Offsets 6 and 17 center the 12-pixel box in a 25-pixel row and leave a 5-pixel
                 // gap after it.
-                var w = new Rectangle(left, top + 6, CheckBoxSize, CheckBoxSize);
-                DrawHelper.DrawCheckBox(g, w, item.Selected, isHover);
+                var checkBoxRect = new Rectangle(left, top + 6, CheckBoxSize, CheckBoxSize);
+                DrawHelper.DrawCheckBox(g, checkBoxRect, item.Selected, isHover);
                 left += 17;
             }
 
@@ -385,14 +385,14 @@ namespace EMR.Winform.Controls {
 
         private void OnMouseDoubleClick(object sender, MouseEventArgs e) {
             if (!Enabled || e.Button != MouseButtons.Left) return;
-            var calIndex = GetIndexByPoint(new Point(e.X, e.Y));
-            if (calIndex > -1) ItemDoubleClicked?.Invoke(this, EventArgs.Empty);
+            var index = GetIndexByPoint(new Point(e.X, e.Y));
+            if (index > -1) ItemDoubleClicked?.Invoke(this, EventArgs.Empty);
         }
 
         private void OnMouseClicked(object s, MouseEventArgs e) {
             if (!Enabled || e.Button != MouseButtons.Left) return;
-            var calIndex = GetIndexByPoint(new Point(e.X, e.Y));
-            if (calIndex > -1) OnItemClicked(calIndex);
+            var index = GetIndexByPoint(new Point(e.X, e.Y));
+            if (index > -1) OnItemClicked(index);
         }
 
         /// <summary>

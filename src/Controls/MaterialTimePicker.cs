@@ -165,8 +165,8 @@ namespace EMR.Winform.Controls
             DrawHelper.DrawArrow(g, new Rectangle(arrowRect.X, arrowRect.Y + 2, arrowRect.Width, 10), ArrowDirection.Up);
             DrawHelper.DrawArrow(g, new Rectangle(arrowRect.X, arrowRect.Y + arrowRect.Height / 2, arrowRect.Width, 10), ArrowDirection.Down);
 
-            var op2 = (MouseState != MouseState.Hover && !Focused) ? Theme.BaseLine.Line : Theme.ThemeColor.Primary;
-            using (Pen pen = new Pen(op2))
+            var borderColor = (MouseState != MouseState.Hover && !Focused) ? Theme.BaseLine.Line : Theme.ThemeColor.Primary;
+            using (Pen pen = new Pen(borderColor))
             {
                 g.DrawRectangle(pen, 0, 0, this.Width - 1, this.Height - 1);
             }
@@ -231,11 +231,11 @@ namespace EMR.Winform.Controls
             if (!Regex.IsMatch(e.KeyChar.ToString(), @"^[0-9]$"))
                 return;
 
-            var num = int.Parse(e.KeyChar.ToString());
+            var digit = int.Parse(e.KeyChar.ToString());
             // Two-digit entry is built from the previous key and the current key: typing 1 then 2
             // gives 12. Typing a third digit 3 gives 23, because only the last digit is
             // remembered.
-            var value = _preKeyDownValue * 10 + num;
+            var value = _preKeyDownValue * 10 + digit;
             switch (SelectArea)
             {
                 case SelectionArea.None:
@@ -274,7 +274,7 @@ namespace EMR.Winform.Controls
             // setter has already raised it once, so it fires twice.
             EditorValueChanged?.Invoke(this, EventArgs.Empty);
 
-            _preKeyDownValue = num;
+            _preKeyDownValue = digit;
             e.Handled = true;
         }
 
