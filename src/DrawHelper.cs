@@ -207,9 +207,9 @@ namespace EMR.Winform
                     using (var sb = new SolidBrush(ThemeManager.Instance.Theme.ThemeColor.Primary))
                     {
                         // The fill is inset 2 px per side, so a 16x16 box fills (2,2) at 12x12.
-                        var paintRectF = new Rectangle(checkBoxRect.X + 2, checkBoxRect.Y + 2, checkBoxRect.Width - 4,
+                        var paintRect = new Rectangle(checkBoxRect.X + 2, checkBoxRect.Y + 2, checkBoxRect.Width - 4,
                             checkBoxRect.Height - 4);
-                        g.FillRectangle(sb, paintRectF);
+                        g.FillRectangle(sb, paintRect);
                     }
 
                     break;
@@ -221,8 +221,8 @@ namespace EMR.Winform
                         : ThemeManager.Instance.Theme.BaseLine.Line;
                     using (var p = new Pen(penColor, 1))
                     {
-                        var paintRectF = new Rectangle(checkBoxRect.X, checkBoxRect.Y, checkBoxRect.Width - 1, checkBoxRect.Height - 1);
-                        g.DrawRectangle(p, paintRectF.X, paintRectF.Y, paintRectF.Width, paintRectF.Height);
+                        var paintRect = new Rectangle(checkBoxRect.X, checkBoxRect.Y, checkBoxRect.Width - 1, checkBoxRect.Height - 1);
+                        g.DrawRectangle(p, paintRect.X, paintRect.Y, paintRect.Width, paintRect.Height);
                     }
 
                     break;

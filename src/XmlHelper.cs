@@ -62,8 +62,7 @@ namespace EMR.Winform
             var ser = new XmlSerializer(typeof(T));
             var reader = new XmlNodeReader(xDoc.DocumentElement);
 
-            var obj = ser.Deserialize(reader);
-            return (T)obj;
+            return (T)ser.Deserialize(reader);
         }
     }
 }

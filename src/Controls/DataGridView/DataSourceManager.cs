@@ -48,7 +48,7 @@ namespace EMR.Winform.Controls.DataGridView
     /// </summary>
     internal class DataSourceManager
     {
-        #region Filed
+        #region Fields
 
         private IList _ds;
         private IGridGroup _grouper;
@@ -126,7 +126,7 @@ namespace EMR.Winform.Controls.DataGridView
                     {
                         // The selection column gets an unchecked value so later indexes stay
                         // aligned with the columns.
-                        var isAdd = dr.Add(false);
+                        dr.Add(false);
                         continue;
                     }
                     //如果该列未设置关联属性，则清空 并且继续执行
@@ -255,10 +255,9 @@ namespace EMR.Winform.Controls.DataGridView
                         continue;
                     //到这里 表示当前行是一个分组行或者最后一行
                     //计算需要排序的长度
-                    var tmp = i;
                     // e.g. header at 0, members 1..3, header at 4: start 1, length 4 - 1 = 3,
                     // members only.
-                    var length = tmp - startIndex;
+                    var length = i - startIndex;
                     if (isLast)
                         length += 1;//最后一行，需要+1
                     // A run of one row, or none, needs no sort; the header after it is skipped by

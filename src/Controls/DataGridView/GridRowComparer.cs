@@ -11,14 +11,14 @@ namespace EMR.Winform.Controls.DataGridView
     {
         #region 字段
         private readonly string _dataPropertyName;
-        private readonly ListSortDirection _sortOrderModifier;
+        private readonly ListSortDirection _sortOrder;
         #endregion
 
         #region 构造函数
         public GridRowComparer(string dataPropertyName, ListSortDirection sortOrder)
         {
             _dataPropertyName = dataPropertyName;
-            _sortOrderModifier = sortOrder;
+            _sortOrder = sortOrder;
         }
         #endregion
 
@@ -29,7 +29,7 @@ namespace EMR.Winform.Controls.DataGridView
             var result = 0;
 
             // Only Ascending keeps the natural order; Descending flips each result.
-            var sortModifier = _sortOrderModifier == ListSortDirection.Ascending ? 1 : -1;
+            var sortModifier = _sortOrder == ListSortDirection.Ascending ? 1 : -1;
 
             try
             {

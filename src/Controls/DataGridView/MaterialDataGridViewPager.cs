@@ -111,7 +111,7 @@ namespace EMR.Winform.Controls.DataGridView
             this.PageChanged(sender, e);
         }
 
-        private void tbnLast_Click(object sender, EventArgs e)
+        private void btnLast_Click(object sender, EventArgs e)
         {
             if (this.PageChanged == null) return;
             this.CurrentIndex = this.PageCount;
@@ -230,7 +230,7 @@ namespace EMR.Winform.Controls.DataGridView
             this.btnLast.TabIndex = 0;
             this.btnLast.Text = LocalizationManager.GetText("尾页");
             this.btnLast.UseVisualStyleBackColor = true;
-            this.btnLast.Click += new EventHandler(this.tbnLast_Click);
+            this.btnLast.Click += new EventHandler(this.btnLast_Click);
             // 
             // btnFirst
             // 
