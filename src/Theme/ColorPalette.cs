@@ -97,14 +97,14 @@ namespace EMR.Winform.Theme
         {
             var color = new TTo();
             Type toType = typeof(TTo);
-            var properies = scheme.GetType().GetProperties();
-            foreach (var info in properies)
+            var properties = scheme.GetType().GetProperties();
+            foreach (var info in properties)
             {
-                string propertName = info.Name;
+                string propertyName = info.Name;
                 // Parsed as base 16, so "FF0000" gives 16711680; the conversion to a Color is done
                 // by ToColor.
                 int colorValue = Convert.ToInt32(info.GetValue(scheme, null).ToString(), 16);
-                var propertyInfo = toType.GetProperty(propertName);
+                var propertyInfo = toType.GetProperty(propertyName);
                 propertyInfo?.SetValue(color, colorValue.ToColor(), null);
             }
 
